@@ -1,0 +1,89 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds preset board slots and which object is in each; findObjectPosition hands out the first
+/// free slot.
+/// </summary>
+public class TargetPositions : MonoBehaviour
+{
+    public Vector2Int generationParameters = new Vector2Int(0,0); //positioningPattern
+
+    [Header("Manual Positioning [set genParams to 0,0 before]")]
+    [Space]
+    public Vector2Int[] positions;
+    public GameObject[] objects;
+
+    private void Start()
+    {
+        // Fewer than four positions are replaced by eight empty slots.
+        if (positions.Length < 4)
+            positions = new Vector2Int[8];
+
+        objects = new GameObject[positions.Length];
+
+        if (generationParameters.x != 0 || generationParameters.y != 0)
+        {
+            for (int i = 0; i < positions.Length; i++)
+            {
+                // Slots form two rows of four: index 5 gives column 1, row 1, so it is offset by
+                // (1 * x, 1 * y) from this transform.
+                int a = i < 4 ? i : i - 4;
+                int b = i > 3 ? 1 : 0;
+                Vector3 v = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+                v = v + new Vector3(a * generationParameters.x, b * generationParameters.y);
+                // Only slots left at (0,0) are generated, so manually set slots win; the generated
+                // value starts from this transform's position, and findObjectPosition adds that
+                // position again.
+                if (positions[i].x == 0 && positions[i].y == 0)
+                    positions[i] = new Vector2Int((int)v.x, (int)v.y);
+            }
+        }
+    }
+
+    private Vector3Int get()
+    {
+        Vector3Int v = new Vector3Int();
+        for (int i = 0; i < objects.Length; i++)
+        {
+            if (objects[i] == null)
+            {
+                Debug.Log("Step: " + i);
+                v.x = positions[i].x;
+                v.y = positions[i].y;
+                v.z = i;
+                return v;
+            }
+            Debug.Log(objects[i].name);
+        }
+        // Returns -1 in z when all slots are taken.
+        return new Vector3Int(-1, -1, -1);
+    }
+
+    public Vector3 findObjectPosition(GameObject go)
+    {
+        Vector3Int v = get();
+        // When every slot is taken v.z is -1 and this index throws.
+        objects[v.z] = go;
+        Debug.Log(objects[v.z].name);
+        Debug.Log(new Vector3(v.x, v.y, go.transform.position.z));
+        return transform.position + new Vector3(v.x, v.y, go.transform.position.z);
+    }
+
+    public void removeObjectFromPosition(GameObject go)
+    {
+        for (int i = 0; i < objects.Length; i++)
+        {
+            if (go.Equals(objects[i]))
+                objects[i] = null;
+        }
+    }
+
+    public void removeAllObjectsFromPosition()
+    {
+        for (int i = 0; i < objects.Length; i++)
+        {
+            objects[i] = null;
+        }
+    }
+
+}
