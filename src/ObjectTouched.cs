@@ -404,7 +404,7 @@ public class ObjectTouched : MonoBehaviour
                     Quaternion rotStand = Quaternion.Euler(-90, 0, 0);
                     selectedObject.transform.rotation = rotStand;
                 }
-                else if (dbc.getStatus() == ViewStatus.OrganView)
+                else if (dbc.getStatus() == ViewStatus.NormalView)
                 {
                     // Leaving the organ view sends the object back to its original place and frees
                     // its board spot.
