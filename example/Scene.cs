@@ -311,8 +311,7 @@ public static class Scene
         Button("resetQuiz", debriefingUI, bh.resetQuiz, "Neues Quiz", "newQuiz");
         Button("toMainMenu", debriefingUI, bh.toMainMenu, "Hauptmenü", "mainMenu");
 
-        // What stays over the game UI.
-        GameObject inGameUI = Make("inGameUI", canvas, false);
+        GameObject inGameUI = Make("inGameUI", gameUI, false);
         gc.inGameUI = inGameUI;
         ot.hamburgerMenu = Button("openHamburgerMenu", inGameUI, bh.openHamburgerMenu, "Menü", "menu");
 
@@ -342,7 +341,8 @@ public static class Scene
         Button("changeName", changeName, bh.changeName, "Bestätigen", "confirm");
         Button("closeChangeName", changeName, bh.closeChangeName, "Zurück", "back");
 
-        gc.confirmDeletionUI = Make("confirmDeletionUI", canvas, false);
+        // Opened from the hamburger menu, it closes with it.
+        gc.confirmDeletionUI = Make("confirmDeletionUI", hamburgerMenu, false);
         Label("confirmDeletionText", gc.confirmDeletionUI, "Profil wirklich löschen?", "reallyDelete");
         Button("deleteProfile", gc.confirmDeletionUI, bh.deleteProfile, "Löschen", "deleteConfirm");
         Button("closeConfirmDeletion", gc.confirmDeletionUI, bh.closeConfirmDeletion, "Abbrechen", "cancel");
