@@ -76,6 +76,8 @@ public class QuizManager : MonoBehaviour
     /// so re-enabling keeps the learner's place.
     /// </summary>
     public void enableQuiz(string culprit) {
+        // Set before the question is changed, so a pass that ends there stays FINISHED.
+        quizStatus = QuizStatus.ONGOING;
         if (isFirstEnable) {
             AH = AM.GetComponent<Achievement_Handler>();
             questions = JsonUtility.FromJson<QuestionList>(this.questionSourceFile.text);
@@ -92,7 +94,6 @@ public class QuizManager : MonoBehaviour
         else {
             changeQuestion(currentQuestionStep, "enableQuiz(noFirstEnable)" + culprit);
         }
-        quizStatus = QuizStatus.ONGOING;
     }
     /*Calling this will cause the Quiz to reset by disabling and initializing, going back to the first question*/
     public void resetQuiz()
@@ -397,6 +398,7 @@ public class QuizManager : MonoBehaviour
             GameManager.currentUser.totalErrors = totalErrors;
             GameManager.currentUser.errorsPerQuestion = wrongAnswersPerQuestion;
             GameManager.currentUser.completedQuizzes++;
+            LogCat.appendToLogFile(quizSummary);
             int grade = updateHighscore(totalErrors);
             showAward(grade);
             jumpedToDebriefing = true;
