@@ -262,6 +262,9 @@ public class tutorialUIHandler : MonoBehaviour
         // other organ leaves Next as it is. The sound plays only the first time an organ is
         // checked.
         User user = GameManager.currentUser;
+        // After the last step (the finish screen) there is no step left to check.
+        if (stepNum >= tc.requiresCheck.Length)
+            return;
         Debug.Log("Stepnum: " + tc.requiresCheck[stepNum]);
 
         if (s.Equals("Herz") && tc.requiresCheck[stepNum] == 0)
@@ -296,15 +299,15 @@ public class tutorialUIHandler : MonoBehaviour
         else if (s.Equals("Magen") && tc.requiresCheck[stepNum] == 3)
         {
             nextButton.GetComponent<Button>().interactable = true;
-            if (!user.checkedOrgans[4]) questFullfilled.GetComponent<AudioSource>().Play();
-            user.checkedOrgans[4] = true;
+            if (!user.checkedOrgans[3]) questFullfilled.GetComponent<AudioSource>().Play();
+            user.checkedOrgans[3] = true;
             Debug.Log("Setting OpenNext");
         }
         else if (s.Equals("Gallenblase") && tc.requiresCheck[stepNum] == 4)
         {
             nextButton.GetComponent<Button>().interactable = true;
-            if (!user.checkedOrgans[3]) questFullfilled.GetComponent<AudioSource>().Play();
-            user.checkedOrgans[3] = true;
+            if (!user.checkedOrgans[4]) questFullfilled.GetComponent<AudioSource>().Play();
+            user.checkedOrgans[4] = true;
             Debug.Log("Setting OpenNext");
         }
         else if (s.Equals("Darm") && tc.requiresCheck[stepNum] == 5)
