@@ -40,6 +40,15 @@ public static class Scene
         return go;
     }
 
+    /// <summary>A button that slides between frog and board, with its sprite and its label.</summary>
+    static GameObject BoardButton(string name, string labelName, GameObject parent, DisectionBoardController dbc, out GameObject label)
+    {
+        GameObject button = Button(name, parent, dbc.OnClick);
+        button.GetComponent<Image>().sprite = dbc.DisectTable_FrogTable[0];
+        label = Label(labelName, button, dbc.buttonText[0]);
+        return button;
+    }
+
     static Sprite[] Sprites(string prefix, int count) => Enumerable.Range(0, count).Select(i => new Sprite(prefix + i)).ToArray();
 
     static TextAsset Data(string name) => Resources.Load<TextAsset>(name);
@@ -216,10 +225,7 @@ public static class Scene
         GameObject freeModeUI = Make("freeModeUI", gameUI, false);
         gc.freeModeUI = ot.freeModeUI = ih.freeModeUI = freeModeUI;
         Button("toMainMenu", freeModeUI, bh.toMainMenu, "Hauptmenü", "mainMenu");
-        GameObject freeToggle = Button("button_free_toggle_DisectionTable", freeModeUI, dbc.OnClick);
-        freeToggle.GetComponent<Image>().sprite = dbc.DisectTable_FrogTable[0];
-        gc.button_free_toggle_DisectionTable = dbc.button_free_toggleDisectionTable = freeToggle;
-        dbc.text_free_toggleDisectionTable = Label("text_free_toggleDisectionTable", freeToggle, dbc.buttonText[0]);
+        gc.button_free_toggle_DisectionTable = dbc.button_free_toggleDisectionTable = BoardButton("button_free_toggle_DisectionTable", "text_free_toggleDisectionTable", freeModeUI, dbc, out dbc.text_free_toggleDisectionTable);
 
         GameObject smartphoneOnlyUI = Make("smartphoneOnlyUI", gameUI, false);
         gc.smartphoneOnlyUI = smartphoneOnlyUI;
@@ -235,10 +241,7 @@ public static class Scene
         Button("openCloseInfo", tutorialUIH, bh.openCloseInfo, "Info", "info");
         th.previousButton = ih.previousButton = Button("previous", tutorialUIH, bh.previous, "Zurück", "back");
         th.nextButton = ih.nextButton = Button("next", tutorialUIH, bh.next, "Weiter", "next");
-        GameObject tutorialToggle = Button("button_tutorial_toggleDisectionTable", tutorialUIH, dbc.OnClick);
-        tutorialToggle.GetComponent<Image>().sprite = dbc.DisectTable_FrogTable[0];
-        gc.button_tutorial_toggleDisectionTable = dbc.button_tutorial_toggleDisectionTable = tutorialToggle;
-        dbc.text_tutorial_toggleDisectionTable = Label("text_tutorial_toggleDisectionTable", tutorialToggle, dbc.buttonText[0]);
+        gc.button_tutorial_toggleDisectionTable = dbc.button_tutorial_toggleDisectionTable = BoardButton("button_tutorial_toggleDisectionTable", "text_tutorial_toggleDisectionTable", tutorialUIH, dbc, out dbc.text_tutorial_toggleDisectionTable);
         GameObject stepFinish = Make("step_finish", tutorialUIH, false);
         th.step_finish = stepFinish;
         Label("finishTitle", stepFinish, "Geschafft!", "done");

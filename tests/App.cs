@@ -39,6 +39,15 @@ public static class App
         return player;
     }
 
+    /// <summary>From the main menu: logs out and registers another profile.</summary>
+    public static string RegisterAnother(Player player, string name)
+    {
+        player.Do("click toStartPage");
+        player.Do("click toRegister");
+        player.Do("type " + name);
+        return player.Do("click confirmRegister");
+    }
+
     public static GameObject Find(string name) => Player.Find(name);
 
     public static string Text(string name) => Find(name).GetComponent<Text>().text;

@@ -17,10 +17,7 @@ public class ProfileTests
 
         player.Do("click openHighscore");
         player.Do("click closeHighscore");
-        player.Do("click toStartPage");
-        player.Do("click toRegister");
-        player.Do("type Ben");
-        player.Do("click confirmRegister");
+        App.RegisterAnother(player, "Ben");
         // The highscore list, closed meanwhile, was rebuilt by the account-created event.
         GameObject highscore = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().highscore;
         Assert.Equal(3, highscore.transform.GetChild(0).childCount);
@@ -34,10 +31,7 @@ public class ProfileTests
     public void BadNamesAreRefusedWithTheirMessage(string name, string message)
     {
         Player player = App.Registered("Anna");
-        player.Do("click toStartPage");
-        player.Do("click toRegister");
-        player.Do("type " + name);
-        string screen = player.Do("click confirmRegister");
+        string screen = App.RegisterAnother(player, name);
 
         Assert.Contains("\"" + message + "\"", screen);
         Assert.True(App.Find("registrationPage").activeSelf);
@@ -48,10 +42,7 @@ public class ProfileTests
     public void NamesOfTwoAndOfTwentyThreeCharactersAreTaken()
     {
         Player player = App.Registered("Al");
-        player.Do("click toStartPage");
-        player.Do("click toRegister");
-        player.Do("type ABCDEFGHIJKLMNOPQRSTUVW");
-        player.Do("click confirmRegister");
+        App.RegisterAnother(player, "ABCDEFGHIJKLMNOPQRSTUVW");
         Assert.Equal(new[] { "Al", "ABCDEFGHIJKLMNOPQRSTUVW" }, App.Stored().list.Select(u => u.name));
     }
 
@@ -59,10 +50,7 @@ public class ProfileTests
     public void LoginListsEachProfileAndOpensTheMainMenu()
     {
         Player player = App.Registered("Anna");
-        player.Do("click toStartPage");
-        player.Do("click toRegister");
-        player.Do("type Ben");
-        player.Do("click confirmRegister");
+        App.RegisterAnother(player, "Ben");
         player.Do("click toStartPage");
         string screen = player.Do("click toLogin");
         Assert.Equal(2, screen.Split('\n').Count(l => l.Contains("[buttonTemplate(Clone)]")));
@@ -89,10 +77,7 @@ public class ProfileTests
     public void RenameFollowsTheNameRulesAndStoresTheNewName()
     {
         Player player = App.Registered("Anna");
-        player.Do("click toStartPage");
-        player.Do("click toRegister");
-        player.Do("type Ben");
-        player.Do("click confirmRegister");
+        App.RegisterAnother(player, "Ben");
         player.Do("click openHamburgerMenu");
         player.Do("click Profil");
         player.Do("click openChangeName");
@@ -112,10 +97,7 @@ public class ProfileTests
     public void DeleteRemovesTheProfileAndShowsTheStartPage()
     {
         Player player = App.Registered("Anna");
-        player.Do("click toStartPage");
-        player.Do("click toRegister");
-        player.Do("type Ben");
-        player.Do("click confirmRegister");
+        App.RegisterAnother(player, "Ben");
         player.Do("click openHamburgerMenu");
         player.Do("click Profil");
         player.Do("click openConfirmDeletion");
