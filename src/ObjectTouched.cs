@@ -406,7 +406,7 @@ public class ObjectTouched : MonoBehaviour
                 }
                 else if (dbc.getStatus() == ViewStatus.NormalView)
                 {
-                    // Leaving the organ view sends the object back to its original place and frees
+                    // In the frog view, going back sends the object to its original place and frees
                     // its board spot.
                     selectedObject.GetComponent<ObjectInformation>().restoreStandardValues();
 
