@@ -266,7 +266,6 @@ namespace UnityEngine
         public Color color = Color.white;
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float v) ? v : 0;
     }
 
     public class Renderer : Component
