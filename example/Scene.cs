@@ -322,14 +322,16 @@ public static class Scene
         gc.hamburgerMenu = hamburgerMenu;
         gc.HamburgerScrollRect = hamburgerMenu.AddComponent<ScrollRect>();
         gc.HamburgerScrollBar = Make("hamburgerScrollbar", hamburgerMenu).AddComponent<Scrollbar>();
-        gc.homeButton = Button("homeButton", hamburgerMenu, bh.toMainMenu, "Hauptmenü", "mainMenu");
-        toggleSubmenu profileToggle = Button("toggleMenu", hamburgerMenu, null, "Profil", "profile").AddComponent<toggleSubmenu>();
+        // Leaving from the menu closes it first.
+        gc.homeButton = Button("homeButton", hamburgerMenu, bh.closeHamburgerMenu, "Hauptmenü", "mainMenu");
+        gc.homeButton.GetComponent<Button>().onClick.AddListener(bh.toMainMenu);
+        toggleSubmenu profileToggle = Button("toggleProfileMenu", hamburgerMenu, null, "Profil", "profile").AddComponent<toggleSubmenu>();
         profileToggle.GetComponent<Button>().onClick.AddListener(profileToggle.toggleMenu);
         gc.profileMenu = profileToggle.submenu = Make("profileMenu", hamburgerMenu, false);
         Button("openChangeName", gc.profileMenu, bh.openChangeName, "Namen ändern", "rename");
         Button("openConfirmDeletion", gc.profileMenu, bh.openConfirmDeletion, "Profil löschen", "delete");
-        Button("openLeaveToStart", gc.profileMenu, bh.openLeaveToStart, "Abmelden", "logout");
-        toggleSubmenu settingsToggle = Button("toggleMenu", hamburgerMenu, null, "Einstellungen", "settings").AddComponent<toggleSubmenu>();
+        Button("openLeaveToStart", gc.profileMenu, bh.closeHamburgerMenu, "Abmelden", "logout").GetComponent<Button>().onClick.AddListener(bh.openLeaveToStart);
+        toggleSubmenu settingsToggle = Button("toggleSettingsMenu", hamburgerMenu, null, "Einstellungen", "settings").AddComponent<toggleSubmenu>();
         settingsToggle.GetComponent<Button>().onClick.AddListener(settingsToggle.toggleMenu);
         gc.settingsMenu = settingsToggle.submenu = Make("settingsMenu", hamburgerMenu, false);
         Button("openSetup", gc.settingsMenu, bh.openSetup, "Einstellungen", "settings");

@@ -68,14 +68,16 @@ public class DisectionBoardController : MonoBehaviour
     {
         if (lang == "de")
         {
-			// Only the free-mode label is refreshed, always with the normal-view text. A language
-			// other than "de" or "en" changes nothing.
+			// Both labels are refreshed, always with the normal-view text. A language other than
+			// "de" or "en" changes nothing.
 			buttonText = buttonText_de; 
 			text_free_toggleDisectionTable.GetComponent<Text>().text = buttonText[0];
+			text_tutorial_toggleDisectionTable.GetComponent<Text>().text = buttonText[0];
         }else if (lang == "en")
         {
             buttonText = buttonText_en;
             text_free_toggleDisectionTable.GetComponent<Text>().text = buttonText[0];
+            text_tutorial_toggleDisectionTable.GetComponent<Text>().text = buttonText[0];
         }
     }
 

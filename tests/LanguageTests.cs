@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,12 +15,22 @@ public class LanguageTests
         Assert.Contains("\"Free mode\"", screen);
 
         player.Do("click closeSetup");
-        player.Do("click toFreeMode");
-        Assert.Equal("To disectiontable", App.Text("text_free_toggleDisectionTable"));
+        player.Do("click toTutorialMode");
+        Assert.Equal("Introduction", App.Text("step"));
+        Assert.Equal("To disectiontable", App.Text("text_tutorial_toggleDisectionTable"));
+        player.Do("click next");
+        player.Do("click openCloseInfo");
         player.Do("tap Herz");
         Assert.Equal("Heart", App.Text("text_organName"));
+        Assert.Equal("Matter of the heart: you inspected the heart.", App.Text("achievementText"));
 
         player.Do("click clickedBackButton");
+        player.Do("click openHamburgerMenu");
+        player.Do("click homeButton");
+        player.Do("click toMainMenu");
+        player.Do("click toQuizMode");
+        Assert.Contains(App.Text("QuestionText"), JsonUtility.FromJson<QuestionList>(Resources.Load<TextAsset>("questions_en").text).list.Select(q => q.questionTitle));
+        player.Do("click toMainMenu");
         player.Do("click toMainMenu");
         player.Do("click openSetup");
         Assert.Contains("\"Freies Erkunden\"", player.Do("click german"));
@@ -27,13 +38,18 @@ public class LanguageTests
     }
 
     [Fact]
-    public void TheMusicFollowsItsToggle()
+    public void TheSettingsTogglesSwitchTheMusicAndTheQualityLevel()
     {
         Player player = App.Registered();
+        GameObject music = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().backgroundMusic;
         player.Do("click openSetup");
         player.Do("click toggleMusic");
-        Assert.True(UnityEngine.GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().backgroundMusic.activeSelf);
+        Assert.True(music.activeSelf);
         player.Do("click toggleMusic");
-        Assert.False(UnityEngine.GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().backgroundMusic.activeSelf);
+        Assert.False(music.activeSelf);
+        player.Do("click switchGraphicsQualityLevel");
+        Assert.Equal(2, QualitySettings.antiAliasing);
+        player.Do("click switchGraphicsQualityLevel");
+        Assert.Equal(0, QualitySettings.antiAliasing);
     }
 }
