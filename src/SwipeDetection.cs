@@ -164,7 +164,7 @@ public class SwipeDetection : MonoBehaviour
 
     void FixedUpdate() {
         if (!blockSwipe && active) {
-            if (currentView == ViewStatus.DisectionBoardView) {
+            if (currentView == ViewStatus.Changing) {
                 // The slide lasts 0.2 seconds: lerp grows by 5 per second and Lerp clamps past 1.
                 float lerp = (Time.time - startTime) * 5;
                 frogContent.GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(startf, targetf, lerp);
@@ -172,8 +172,7 @@ public class SwipeDetection : MonoBehaviour
                 
                 if(lerp > 1) {
                     currentView = targetView;
-                    // Throws if no handler is subscribed to OnSwipeFinish.
-                    OnSwipeFinish(true);    
+                    OnSwipeFinish?.Invoke(true);    
                 }
             }
             if (Input.GetMouseButton(0)) {

@@ -33,6 +33,7 @@ namespace UnityEngine
             QuitRequested = false;
             Input.Set(Vector3.zero, false);
             Input.touches = new Touch[0];
+            Input.SetKeys();
             Input.Advance();
             PlayerPrefs.Load();
         }
@@ -155,7 +156,11 @@ namespace UnityEngine
 
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
-        public static bool GetKey(KeyCode key) => false;
+        static KeyCode[] keys = new KeyCode[0], nextKeys = new KeyCode[0];
+        public static bool GetKey(KeyCode key) => Array.IndexOf(keys, key) >= 0;
+
+        /// <summary>The host's side: the keys held in the next frame.</summary>
+        public static void SetKeys(params KeyCode[] held) => nextKeys = held;
 
         /// <summary>The host's side: where the mouse is and whether button 0 is held in the next frame.</summary>
         public static void Set(Vector3 position, bool buttonHeld)
@@ -173,6 +178,7 @@ namespace UnityEngine
             wasPressed = pressed;
             mouse = nextMouse;
             pressed = nextPressed;
+            keys = nextKeys;
         }
     }
 
@@ -266,6 +272,7 @@ namespace UnityEngine
         public Color color = Color.white;
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
+        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float value) ? value : 0;
     }
 
     public class Renderer : Component

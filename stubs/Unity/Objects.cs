@@ -95,6 +95,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            // Components that the type requires come first, as in Unity.
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (!components.Any(c => required.m_Type0.IsInstanceOfType(c))) AddComponent(required.m_Type0);
             var component = (Component)Activator.CreateInstance(type, true);
             if (component is Transform rect)
             {
@@ -237,7 +240,11 @@ namespace UnityEngine
     public sealed class SpaceAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type m_Type0;
+        public RequireComponent(Type type) { m_Type0 = type; }
+    }
 
     /// <summary>Awake, OnEnable, OnDisable and copying, found and done as Unity does them.</summary>
     internal static class Lifecycle
