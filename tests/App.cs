@@ -50,6 +50,8 @@ public static class App
 
     public static GameObject Find(string name) => Player.Find(name);
 
+    public static GameController Controller => Get<GameController>("GameController");
+
     public static string Text(string name) => Find(name).GetComponent<Text>().text;
 
     public static T Get<T>(string name) => Find(name).GetComponent<T>();

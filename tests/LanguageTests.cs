@@ -41,7 +41,7 @@ public class LanguageTests
     public void TheSettingsTogglesSwitchTheMusicAndTheQualityLevel()
     {
         Player player = App.Registered();
-        GameObject music = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().backgroundMusic;
+        GameObject music = App.Controller.backgroundMusic;
         player.Do("click openSetup");
         player.Do("click toggleMusic");
         Assert.True(music.activeSelf);

@@ -7,9 +7,7 @@ using Xunit;
 
 public class MenuTests
 {
-    static GameController Controller => GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
-
-    static Achievement_Handler Achievements => GameObject.FindGameObjectWithTag("AchievementManager").GetComponent<Achievement_Handler>();
+    static Achievement_Handler Achievements => App.Get<Achievement_Handler>("AchievementManager");
 
     [Fact]
     public void AnEarnedAchievementShowsItsPopupAndPointsOnceAndLightsItsFrog()
@@ -33,7 +31,7 @@ public class MenuTests
         player.Do("click openHamburgerMenu");
         player.Do("click homeButton");
         Assert.Contains("\"Annas Score:  5\"", player.Do("click toMainMenu"));
-        string screen = player.Do("click openAchievements");
+        player.Do("click openAchievements");
         Assert.Equal(new[] { "dark_0", "light_1", "dark_2", "dark_3", "dark_4", "dark_5", "dark_6", "dark_7", "dark_8" },
             Enumerable.Range(0, 9).Select(i => App.Get<Image>("frogimage" + i).sprite.name.Substring(5)));
         Assert.True(App.Stored().list[0].earnedAchievements[1]);
@@ -67,9 +65,9 @@ public class MenuTests
     public void TheHamburgerMenuOpensAtTheTopAndClosesItsSubmenus()
     {
         Player player = App.Registered();
-        Controller.HamburgerScrollRect.verticalNormalizedPosition = 0;
+        App.Controller.HamburgerScrollRect.verticalNormalizedPosition = 0;
         string screen = player.Do("click openHamburgerMenu");
-        Assert.Equal(1, Controller.HamburgerScrollRect.verticalNormalizedPosition);
+        Assert.Equal(1, App.Controller.HamburgerScrollRect.verticalNormalizedPosition);
         Assert.DoesNotContain("[homeButton]", screen);
         Assert.Contains("[openChangeName]", player.Do("click toggleProfileMenu"));
         player.Do("click toggleSettingsMenu");

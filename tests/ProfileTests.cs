@@ -19,7 +19,7 @@ public class ProfileTests
         player.Do("click closeHighscore");
         App.RegisterAnother(player, "Ben");
         // The highscore list, closed meanwhile, was rebuilt by the account-created event.
-        GameObject highscore = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().highscore;
+        GameObject highscore = App.Controller.highscore;
         Assert.Equal(3, highscore.transform.GetChild(0).childCount);
     }
 

@@ -7,7 +7,7 @@ using Xunit;
 public class QuizTests
 {
     static readonly QuestionList File = JsonUtility.FromJson<QuestionList>(System.IO.File.ReadAllText("Resources/questions_de.json"));
-    static QuizManager Quiz => GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().quizUI.GetComponent<QuizManager>();
+    static QuizManager Quiz => App.Controller.quizUI.GetComponent<QuizManager>();
 
     static Question Shown => File.list.Single(q => q.questionTitle == App.Text("QuestionText"));
 
