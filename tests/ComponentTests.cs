@@ -98,6 +98,39 @@ public class ComponentTests
         Assert.False(child.activeInHierarchy);
     }
 
+    /// <summary>Counts OnEnable and OnDisable, and the frames that its coroutine runs.</summary>
+    class Probe : MonoBehaviour
+    {
+        public int enables, disables, frames;
+        void OnEnable() => enables++;
+        void OnDisable() => disables++;
+        System.Collections.IEnumerator Start() { while (true) { frames++; yield return null; } }
+    }
+
+    [Fact]
+    public void TogglingRunsOnDisableAndOnEnableOnTheObjectAndItsActiveChildrenOnly()
+    {
+        ActiveStateToggler toggler = Attach<ActiveStateToggler>();
+        Probe own = toggler.gameObject.AddComponent<Probe>(), child = Attach<Probe>("child"), underHidden = Attach<Probe>("grandchild");
+        GameObject hidden = new GameObject("hidden");
+        child.transform.SetParent(toggler.transform, false);
+        hidden.transform.SetParent(toggler.transform, false);
+        hidden.SetActive(false);
+        underHidden.transform.SetParent(hidden.transform, false);
+        Frames(2);
+
+        toggler.ToggleActive();
+        int frames = own.frames;
+        Frames(3);
+        Assert.Equal((1, 1, frames), (own.enables, own.disables, own.frames));
+        Assert.Equal(1, child.disables);
+        toggler.ToggleActive();
+        toggler.ToggleActive();
+        Assert.Equal((2, 2), (own.enables, own.disables));
+        Assert.Equal((2, 2), (child.enables, child.disables));
+        Assert.Equal((1, 1), (underHidden.enables, underHidden.disables));
+    }
+
     [Fact]
     public void TheSliderLabelShowsAWholePercent()
     {

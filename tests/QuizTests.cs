@@ -150,6 +150,23 @@ public class QuizTests
     }
 
     [Fact]
+    public void LoggingOutHidesTheQuizAndItsOpenQuestionComesBackOnTheNextLogin()
+    {
+        Player player = InQuiz();
+        Answer(player, true);
+        string open = App.Text("QuestionText");
+        foreach (string button in new[] { "openHamburgerMenu", "toggleProfileMenu", "openLeaveToStart", "Ja" }) player.Do("click " + button);
+        Assert.Equal(QuizStatus.DISABLED, Quiz.quizStatus);
+
+        player.Do("click toLogin");
+        player.Do("click Anna");
+        player.Do("click toQuizMode");
+        Assert.Equal(open, App.Text("QuestionText"));
+        Answer(player, Rights(15));
+        Assert.Equal(16, Player.Active().Count(g => g.name == "answerTarget"));
+    }
+
+    [Fact]
     public void EnteringAfterTheEndShowsTheDebriefingWithoutScoringAgain()
     {
         Player player = InQuiz();

@@ -286,8 +286,9 @@ namespace UnityEngine
             if (behaviour.enabled && behaviour.gameObject.activeInHierarchy) Call(behaviour, "OnEnable");
         }
 
+        /// <summary>The object and its descendants that are active themselves; an inactive child hides its subtree.</summary>
         static IEnumerable<GameObject> Tree(GameObject root) =>
-            new[] { root }.Concat(root.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
+            new[] { root }.Concat(root.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).SelectMany(t => Tree(t.gameObject)));
 
         /// <summary>Runs Awake/OnEnable or OnDisable on the tree below an object whose activity may have changed.</summary>
         internal static void Activated(GameObject root, bool wasActive)
@@ -296,7 +297,6 @@ namespace UnityEngine
             if (now == wasActive || Host.Loading) return;
             foreach (GameObject go in Tree(root).ToList())
             {
-                if (!go.activeSelf) continue;
                 foreach (Behaviour behaviour in go.components.OfType<Behaviour>().ToList())
                 {
                     if (now) Awaken(behaviour);
