@@ -129,6 +129,10 @@ public static class Scene
         GameObject frogContent = Make("frogContent", objectHandling);
         GameObject imageTarget = Make("imageTarget", frogContent, ui: false);
         imageTarget.AddComponent<ImageTargetBehaviour>();
+        // In AR the organs are models under the image target at 1/400 of the board's scale, which
+        // ObjectTouched.clickedBackButton undoes when it lays one on the board; the target is 400 to match.
+        float arScale = level == FeatureLevel.SmartphoneOnly ? 1 : 400;
+        imageTarget.transform.localScale = Vector3.one * arScale;
         dbc.frogContent = frogContent;
         string[] organs = { "Herz", "Leber", "Lunge", "Magen", "Darm", "Gallenblase", "Niere", "Harnblase" };
         Vector3[] places = { new Vector3(0, 4, 0), new Vector3(0, 1.5f, 0), new Vector3(-2.5f, 4.5f, 0), new Vector3(-2, 0, 0),
@@ -136,7 +140,8 @@ public static class Scene
         for (int i = 0; i < organs.Length; i++)
         {
             GameObject organ = Make(organs[i], imageTarget, ui: false);
-            organ.transform.localPosition = places[i];
+            organ.transform.localPosition = places[i] / arScale;
+            organ.transform.localScale = Vector3.one / arScale;
             organ.AddComponent<BoxCollider>().size = new Vector3(1.2f, 1.2f, 1.2f);
             organ.AddComponent<RaycastHandling>().isMasterObject = true;
             organ.AddComponent<ObjectInformation>();

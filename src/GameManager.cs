@@ -72,13 +72,13 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Waits one second, then saves only a user with a name; the placeholder User(null, -999) is
-    /// never written.
+    /// Waits one second, then saves only a user with a name; the placeholder User(null, -999) and
+    /// no user (after logging out) are never written.
     /// </summary>
     IEnumerator updateCurrentUser() {
         yield return new WaitForSeconds(1);
         us = m_currentUser;
-        if (m_currentUser.name != null) {
+        if (m_currentUser != null && m_currentUser.name != null) {
             Debug.Log("Saving to Disk via callback");
             checkForAchievements();
             updateCurrentUserPrefs();

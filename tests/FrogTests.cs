@@ -96,6 +96,9 @@ public class FrogTests
             Assert.Equal(round == 3, GameManager.currentUser.earnedAchievements[3]);
             player.Do("click toMainMenu");
         }
+        // From the third tutorial on, each save schedules the next; logging out skips the pending one.
+        player.Do("click toStartPage");
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
@@ -175,10 +178,12 @@ public class FrogTests
         Assert.Contains("3D Herz on imageTarget", screen);
     }
 
-    [Fact]
-    public void ASelectedOrganIsLaidOnTheFirstFreePlaceOfTheBoard()
+    [Theory]
+    [InlineData(FeatureLevel.SmartphoneOnly)]
+    [InlineData(FeatureLevel.PaperAR)]
+    public void ASelectedOrganIsLaidOnTheFirstFreePlaceOfTheBoard(FeatureLevel level)
     {
-        Player player = InFreeMode();
+        Player player = InFreeMode(level);
         player.Do("tap Leber");
         player.Do("click button_free_toggle_DisectionTable");
         player.Do("wait 1");
@@ -192,6 +197,7 @@ public class FrogTests
         Assert.Equal("TargetPositions", liver.transform.parent.name);
         Assert.True(liver.GetComponent<ObjectInformation>().isDisected());
         Assert.True(new Vector3(-3, 2, -10) == liver.transform.localPosition);
+        Assert.True(Vector3.one == liver.transform.lossyScale);
         Assert.True(new Vector3(-1, 2, -10) == Organ("Darm").transform.localPosition);
         Assert.Equal(20, App.Get<RectTransform>("disectionTable").anchoredPosition.x);
 
