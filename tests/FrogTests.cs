@@ -96,7 +96,7 @@ public class FrogTests
             Assert.Equal(round == 3, GameManager.currentUser.earnedAchievements[3]);
             player.Do("click toMainMenu");
         }
-        // From the third tutorial on, each save schedules the next; logging out skips the pending one.
+        // With exactly three tutorials finished, each save schedules the next; logging out skips the pending one.
         player.Do("click toStartPage");
         Assert.Empty(Host.Exceptions);
     }
