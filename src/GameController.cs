@@ -410,8 +410,9 @@ public class GameController : MonoBehaviour {
         hideAllGameUIs();
         activatePage("StartPage");
         // Clearing the user here means toMainMenu and the mode screens need a new login before
-        // they read currentUser.
+        // they read currentUser; the quiz pass ends with it, as each profile keeps its own progress.
         GameManager.currentUser = null;
+        quizUI.GetComponent<QuizManager>().resetQuiz();
     }
 
     //Changes the visibility of a page which is selected by the tag.

@@ -68,9 +68,6 @@ public class QuizManager : MonoBehaviour
     
     private void OnDisable() {
         Debug.Log("Quiz Disabled");                     //Debug
-        // Left with a question on screen, as on logging out: it comes back on the next enable.
-        if (quizStatus == QuizStatus.ONGOING)
-            leftBeforeSolvingQuestion();
         quizStatus = QuizStatus.DISABLED;
     }
 

@@ -167,6 +167,22 @@ public class QuizTests
     }
 
     [Fact]
+    public void AfterALogoutMidQuizTheNextProfileTakesAWholePassOfItsOwn()
+    {
+        Player player = InQuiz();
+        Answer(player, true);
+        foreach (string button in new[] { "openHamburgerMenu", "toggleProfileMenu", "openLeaveToStart", "Ja", "toRegister" }) player.Do("click " + button);
+        player.Do("type Bert");
+        player.Do("click confirmRegister");
+        player.Do("click toQuizMode");
+        Answer(player, Rights(16));
+
+        Assert.Equal(16, Player.Active().Count(g => g.name == "answerTarget"));
+        Assert.Equal("grade1", App.Get<Image>("rankImage").overrideSprite.name);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void EnteringAfterTheEndShowsTheDebriefingWithoutScoringAgain()
     {
         Player player = InQuiz();
