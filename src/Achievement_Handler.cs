@@ -149,8 +149,6 @@ public class Achievement_Handler : MonoBehaviour
                 if (!GameManager.currentUser.earnedAchievements[8])
                 {
                     GameManager.currentUser.earnedAchievements[8] = true;
-                    achievementImage.GetComponent<Image>().sprite = lightFrogs[8];
-                    achievementText.GetComponent<Text>().text = aT.texts[8];
                     // When another popup is already open, the bonus waits 5 seconds; otherwise it
                     // waits 1 second.
                     if (newAchievementUI.activeSelf)
@@ -168,8 +166,9 @@ public class Achievement_Handler : MonoBehaviour
     }
 
     /// <summary>
-    /// i is a delay in whole seconds, and 0 skips the wait. The sound, popup and 50 points come
-    /// only after the wait, so deactivating this object first stops the coroutine and drops them.
+    /// i is a delay in whole seconds, and 0 skips the wait. The bonus's image and text, the sound,
+    /// popup and 50 points come only after the wait, so the popup shows the achievement just earned
+    /// until then, and deactivating this object first stops the coroutine and drops them.
     /// </summary>
     IEnumerator earnAchievement(int i)
     {
@@ -177,6 +176,8 @@ public class Achievement_Handler : MonoBehaviour
         {
             yield return new WaitForSeconds(i);
         }
+        achievementImage.GetComponent<Image>().sprite = lightFrogs[8];
+        achievementText.GetComponent<Text>().text = aT.texts[8];
         achievementSound.GetComponent<AudioSource>().Play();
         openAchievementEarnedUI();
         GameManager.currentUser.highscore = GameManager.currentUser.highscore + 50;

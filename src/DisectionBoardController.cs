@@ -211,22 +211,32 @@ public class DisectionBoardController : MonoBehaviour
 	}
     
     /// <summary>
-    /// Slides back if the board view is showing. Whatever the slide does, status is forced to
-    /// NormalView after 1 s, which is longer than a slide takes.
+    /// Slides back if the board view is showing; a slide toward the board is first completed, so
+    /// the way back starts from the board. Unless a new slide starts meanwhile, status is forced
+    /// to NormalView after 1 s, which is longer than a slide takes.
     /// </summary>
     public void reset(){
+		if (status == ViewStatus.Changing && target == ViewStatus.DisectionBoardView){
+			frogContentRec.anchoredPosition = targetf;
+			disectionTableRec.anchoredPosition = targetd;
+			status = target;
+			reset_toNormal();
+		}
 		if (status == ViewStatus.DisectionBoardView){
 			setMovementTargets(false, false);
 		}
 		StartCoroutine(resetStatus());
 		target = ViewStatus.NormalView;
 		objectSelected = false;
+		releaseThenReset = false;
 	}
 	
 	IEnumerator resetStatus()
 	{
+			float resetStart = startTime;
 			yield return new WaitForSeconds(1);
-			this.status = ViewStatus.NormalView;
+			if (startTime == resetStart)
+				this.status = ViewStatus.NormalView;
 	}
 
 	IEnumerator waitThenReturn()

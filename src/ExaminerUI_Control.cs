@@ -44,6 +44,9 @@ public class ExaminerUI_Control : MonoBehaviour
         string userListJson = PlayerPrefs.GetString("AllUsers");
         Debug.Log("fromJson: " + userListJson);
         UserList userList = JsonUtility.FromJson<UserList>(userListJson);
+        // Nothing stored yet (GameController's Start may not have run) reads as no users.
+        if (userList == null)
+            userList = new UserList();
         UserList temp = InsertionSort(userList);
         Debug.Log("UserList sorted");
         int rank = 1;

@@ -147,7 +147,7 @@ public class GameManager : MonoBehaviour {
             AH.newAchievement(3);
         }
 
-        else if (m_currentUser.completedQuizzes == 5) {
+        if (m_currentUser.completedQuizzes == 5) {
             AH.newAchievement(7);
         }
 
@@ -271,6 +271,7 @@ public class GameManager : MonoBehaviour {
 
     private void OnDestroy() {
         m_ShuttingDown = true;
+        OnVariableChange -= VariableChangeHandler;
     }
 
 

@@ -44,6 +44,8 @@ public class Highscore_Control : MonoBehaviour
         string userListJson = PlayerPrefs.GetString("AllUsers");
         Debug.Log("fromJson: " + userListJson);
         UserList userList = JsonUtility.FromJson<UserList>(userListJson);
+        if (userList == null)
+            userList = new UserList();
         UserList temp = InsertionSort(userList);
         Debug.Log("UserList sorted");
         int rank = 1;

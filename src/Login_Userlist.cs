@@ -22,6 +22,8 @@ public class Login_Userlist : MonoBehaviour
          bool isFirst = true;
          //Local access to the Userlist
          UserList userList = JsonUtility.FromJson<UserList>(PlayerPrefs.GetString("AllUsers"));
+         if (userList == null)
+             userList = new UserList();
 
          // Every child except the first is destroyed, so an object that must stay in the list has
          // to be first.

@@ -109,9 +109,9 @@ public class ObjectTouched : MonoBehaviour
             {
                 if (allowDrag == true)
                 {
-                    // Compares screen distances from the origin, not the distance between the two
-                    // points, so some drags of more than 10 pixels do not start rotating.
-                    if (Mathf.Abs(mouseStartPos.magnitude - Input.mousePosition.magnitude) > 10)
+                    // Rotating starts once the pointer is more than 10 pixels from where the
+                    // press began.
+                    if (Vector3.Distance(mouseStartPos, Input.mousePosition) > 10)
                     {
                         if (infoView == true)
                         {
@@ -543,19 +543,19 @@ public class ObjectTouched : MonoBehaviour
     }
 
     /// <summary>
-    /// Each tolerance is a fraction of this vector's component: with x 2 and 0.1, x may differ by
-    /// up to 0.2. Zero or negative components fail unless the values are equal.
+    /// Each tolerance is a fraction of the size of this vector's component: with x 2 or -2 and 0.1,
+    /// x may differ by up to 0.2. Zero components fail unless the values are equal.
     /// </summary>
     public bool Approximately(Vector3 me, Vector3 other, float percentage)
     {
         float diff = me.x - other.x;
         Debug.Log(diff + ", " + (me.x * percentage));
-        if (Mathf.Abs(diff) > me.x * percentage)
+        if (Mathf.Abs(diff) > Mathf.Abs(me.x * percentage))
             return false;
 
-        if (Mathf.Abs(me.y - other.y) > me.y * percentage)
+        if (Mathf.Abs(me.y - other.y) > Mathf.Abs(me.y * percentage))
             return false;
 
-        return Mathf.Abs(me.z - other.z) <= me.z * percentage;
+        return Mathf.Abs(me.z - other.z) <= Mathf.Abs(me.z * percentage);
     }
 }

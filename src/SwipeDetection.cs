@@ -64,6 +64,11 @@ public class SwipeDetection : MonoBehaviour
         targetView = ViewStatus.NormalView;
     }
 
+    private void OnDestroy()
+    {
+        Swipe -= handleSwipe;
+    }
+
     private void handleSwipe(SwipeDirection s)
     {
         // Swipes are ignored while a slide is in progress; only left from the normal view or right
@@ -215,7 +220,7 @@ public class SwipeDetection : MonoBehaviour
                         Vector2 deltaSwipe = Input.GetTouch(0).position - lastPosition;
 
                         if (Mathf.Abs(deltaSwipe.x) > Mathf.Abs(deltaSwipe.y))
-                            Swipe(deltaSwipe.x > 0 ? SwipeDirection.Left : SwipeDirection.Right);
+                            Swipe(deltaSwipe.x > 0 ? SwipeDirection.Right : SwipeDirection.Left);
                         else
                             Swipe(deltaSwipe.y > 0 ? SwipeDirection.Up : SwipeDirection.Down);
                         currentView = ViewStatus.Changing;

@@ -29,11 +29,10 @@ public class TargetPositions : MonoBehaviour
                 // (1 * x, 1 * y) from this transform.
                 int a = i < 4 ? i : i - 4;
                 int b = i > 3 ? 1 : 0;
-                Vector3 v = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+                Vector3 v = Vector3.zero;
                 v = v + new Vector3(a * generationParameters.x, b * generationParameters.y);
-                // Only slots left at (0,0) are generated, so manually set slots win; the generated
-                // value starts from this transform's position, and findObjectPosition adds that
-                // position again.
+                // Only slots left at (0,0) are generated, so manually set slots win; like them, the
+                // generated value is an offset, and findObjectPosition adds this transform's position.
                 if (positions[i].x == 0 && positions[i].y == 0)
                     positions[i] = new Vector2Int((int)v.x, (int)v.y);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 /*
  * Klasse für den Nutzer. Übergabe des Namens sowie 
@@ -74,7 +75,7 @@ public class User
         bool status = true;
         if (name.Equals(u.name) && (highscore == u.highscore) && (completedQuizzes == u.completedQuizzes) && (completedTutorials == u.completedTutorials))
         {
-            if (!earnedAchievements.Equals(u.earnedAchievements) || !checkedOrgans.Equals(u.checkedOrgans))
+            if (!earnedAchievements.SequenceEqual(u.earnedAchievements) || !checkedOrgans.SequenceEqual(u.checkedOrgans))
                 status = false;
         }
         else

@@ -80,6 +80,11 @@ public class tutorialUIHandler : MonoBehaviour
         this.gameObject.SetActive(false);
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnVariableChange -= changeActiveTutorial;
+    }
+
     public void changeLanguage()
     {
         // Reassigning tc drops the earlier variant selection, so changeActiveTutorial must follow.

@@ -77,10 +77,17 @@ public class ComponentTests
         Assert.Equal(0, frog.anchoredPosition.x, 3);
         Assert.Equal(20, board.anchoredPosition.x, 3);
 
-        TouchSwipe(200);
+        // A touch moving left swipes left, as the mouse does.
+        TouchSwipe(-200);
         Assert.Equal(ViewStatus.DisectionBoardView, swipe.getCurrentView());
         Assert.Equal(new[] { SwipeDirection.Right, SwipeDirection.Left, SwipeDirection.Right, SwipeDirection.Left }, reported);
         Assert.Empty(Host.Exceptions);
+
+        // A destroyed detector no longer listens to the static event.
+        UnityEngine.Object.Destroy(swipe.gameObject);
+        Frames(1);
+        var swipeEvent = (Delegate)typeof(SwipeDetection).GetField("Swipe", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.Single(swipeEvent.GetInvocationList());
     }
 
     [Fact]

@@ -178,6 +178,24 @@ public class FrogTests
         Assert.Contains("3D Herz on imageTarget", screen);
     }
 
+    [Fact]
+    public void LeavingWhileTheBoardSlidesInBringsBackTheFrogView()
+    {
+        Player player = InFreeMode();
+        player.Do("tap Herz");
+        player.Do("click clickedBackButton");
+        App.Get<Button>("button_free_toggle_DisectionTable").onClick.Invoke();
+        Host.Frame(0.1f);
+        App.Get<Button>("toMainMenu").onClick.Invoke();
+        string screen = player.Do("click toFreeMode");
+
+        Assert.Equal(ViewStatus.NormalView, App.Get<DisectionBoardController>("objectHandling").getStatus());
+        Assert.Equal(20, App.Get<RectTransform>("disectionTable").anchoredPosition.x, 3);
+        Assert.Contains("<button_free_toggle_DisectionTable: icon_disectionTable>", screen);
+        player.Do("click button_free_toggle_DisectionTable");
+        Assert.Equal(0, App.Get<RectTransform>("disectionTable").anchoredPosition.x, 3);
+    }
+
     [Theory]
     [InlineData(FeatureLevel.SmartphoneOnly)]
     [InlineData(FeatureLevel.PaperAR)]
@@ -254,6 +272,11 @@ public class FrogTests
 
         GameManager.featureLevel = FeatureLevel.SmartphoneOnly;
         Assert.False(VuforiaBehaviour.Instance.enabled);
+
+        // Once the scene is destroyed, no handler of it stays on the static level event.
+        foreach (GameObject root in Host.Roots) Object.Destroy(root);
+        Host.Frame(0.1f);
+        Assert.Null(typeof(GameManager).GetField("OnVariableChange", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null));
     }
 
     [Fact]
