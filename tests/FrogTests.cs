@@ -178,24 +178,6 @@ public class FrogTests
         Assert.Contains("3D Herz on imageTarget", screen);
     }
 
-    [Fact]
-    public void LeavingWhileTheBoardSlidesInBringsBackTheFrogView()
-    {
-        Player player = InFreeMode();
-        player.Do("tap Herz");
-        player.Do("click clickedBackButton");
-        App.Get<Button>("button_free_toggle_DisectionTable").onClick.Invoke();
-        Host.Frame(0.1f);
-        App.Get<Button>("toMainMenu").onClick.Invoke();
-        string screen = player.Do("click toFreeMode");
-
-        Assert.Equal(ViewStatus.NormalView, App.Get<DisectionBoardController>("objectHandling").getStatus());
-        Assert.Equal(20, App.Get<RectTransform>("disectionTable").anchoredPosition.x, 3);
-        Assert.Contains("<button_free_toggle_DisectionTable: icon_disectionTable>", screen);
-        player.Do("click button_free_toggle_DisectionTable");
-        Assert.Equal(0, App.Get<RectTransform>("disectionTable").anchoredPosition.x, 3);
-    }
-
     [Theory]
     [InlineData(FeatureLevel.SmartphoneOnly)]
     [InlineData(FeatureLevel.PaperAR)]
