@@ -116,6 +116,8 @@ public class FrogTests
         Assert.Equal("objectHandling", heart.transform.parent.name);
 
         Quaternion before = heart.transform.rotation;
+        player.Do("drag 4 3");
+        Assert.Equal(before.ToString(), heart.transform.rotation.ToString());
         player.Do("drag 200 0");
         Assert.NotEqual(before.ToString(), heart.transform.rotation.ToString());
 

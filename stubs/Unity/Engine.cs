@@ -162,10 +162,10 @@ namespace UnityEngine
         /// <summary>The host's side: the keys held in the next frame.</summary>
         public static void SetKeys(params KeyCode[] held) => nextKeys = held;
 
-        /// <summary>The host's side: where the mouse is and whether button 0 is held in the next frame.</summary>
+        /// <summary>The host's side: where the mouse is (in pixels, z 0 as in Unity) and whether button 0 is held in the next frame.</summary>
         public static void Set(Vector3 position, bool buttonHeld)
         {
-            nextMouse = position;
+            nextMouse = new Vector3(position.x, position.y, 0);
             nextPressed = buttonHeld;
         }
 
