@@ -19,6 +19,6 @@ public class Debugging_Helper : MonoBehaviour
         // Recomputed every frame, so the readout follows the AR camera, the dissection table and
         // the heart as tracking moves them.
         float dis = Vector3.Distance(other.transform.position, transform.position);
-        text_image.gameObject.GetComponent<Text>().text = "Distanz: " + dis.ToString()+"\n ARCamera: "+transform.position.ToString()+"\n DisectionTable: "+other.transform.position.ToString() +"\n Heart: "+heart.transform.position.ToString();
+        text_image.GetComponent<Text>().text = "Distanz: " + dis.ToString()+"\n ARCamera: "+transform.position.ToString()+"\n DisectionTable: "+other.transform.position.ToString() +"\n Heart: "+heart.transform.position.ToString();
     }
 }

@@ -174,8 +174,7 @@ public class GameController : MonoBehaviour {
         // GetString returns an empty string for a missing key, so on first run an empty UserList
         // is stored and later FromJson reads of "AllUsers" get a list.
         if(PlayerPrefs.GetString("AllUsers").Length < 1) {
-            UserList _list = new UserList();
-            PlayerPrefs.SetString("AllUsers", JsonUtility.ToJson(_list));
+            PlayerPrefs.SetString("AllUsers", JsonUtility.ToJson(new UserList()));
         }
         // FindObjectsOfType returns only active objects, so texts on hidden UI are not in this
         // array.
@@ -368,7 +367,7 @@ public class GameController : MonoBehaviour {
 
             case ButtonType.toggleMusic:
                 // Music follows the toggle's state at click time, not a stored setting.
-                if(toggleMusic.gameObject.GetComponent<Toggle>().isOn) {
+                if(toggleMusic.GetComponent<Toggle>().isOn) {
                     Debug.Log("Sound is on");
                     backgroundMusic.SetActive(true);
                 } else {
@@ -420,11 +419,11 @@ public class GameController : MonoBehaviour {
         foreach (GameObject page in pages) {
             if (page.activeSelf) {
                 Debug.Log("Deactivate " + page.name);
-                page.gameObject.SetActive(false);
+                page.SetActive(false);
             }
             if (page.tag == s) {
                 Debug.Log("Activate " + page.name);
-                page.gameObject.SetActive(true);
+                page.SetActive(true);
             }
         }
 
@@ -436,8 +435,6 @@ public class GameController : MonoBehaviour {
     /// the mask stays open and shows an error text.
     /// </summary>
     private void checkPassword() {
-        InputField inpField = passwordMask.GetComponentInChildren<InputField>();
-
         if (passwordMask.GetComponentInChildren<InputField>().text == "HCI") {
             passwordMask.SetActive(false);
             examinerUI.GetComponentInChildren<ExaminerUI_Control>().refreshUserList();
@@ -529,7 +526,7 @@ public class GameController : MonoBehaviour {
     public void hideAllGameUIs() {
         foreach (GameObject go in gameUIContent) {
             if (go.activeSelf) {
-                go.gameObject.SetActive(false);
+                go.SetActive(false);
             }
         }
         //Hide all the smartphone helpers ...
@@ -675,7 +672,7 @@ public class GameController : MonoBehaviour {
     public void toggleSmartphoneOnlyUI(bool setActive) {
         // The canvas is looked up once, on the first call.
         if(canvas == null) {
-            canvas = interactionCanvas.gameObject.GetComponent<Canvas>();
+            canvas = interactionCanvas.GetComponent<Canvas>();
         }
         if(setActive == true) {
             Debug.Log("CHANGING TO SSC");

@@ -183,9 +183,8 @@ public class GameManager : MonoBehaviour {
     }
 
     public void addCompletedTutorial() {
-        int _tuts = currentUser.completedTutorials;
         // The count is saved right away instead of waiting for the delayed save.
-        currentUser.completedTutorials = ++_tuts;
+        currentUser.completedTutorials++;
 
         updateCurrentUserPrefs();
     }
@@ -195,21 +194,19 @@ public class GameManager : MonoBehaviour {
     //Saves the current User to the UserList in PlayerPrefs
     void updateCurrentUserPrefs() {
         Debug.Log("Saving User Prefs");
-        string _allUsers = PlayerPrefs.GetString("AllUsers");
-        UserList _list = JsonUtility.FromJson<UserList>(_allUsers);
+        UserList userList = JsonUtility.FromJson<UserList>(PlayerPrefs.GetString("AllUsers"));
         // Users are matched by name: a user missing from the list is not added, and every entry
         // with the same name is overwritten.
-        for (int i = 0; i < _list.list.Length; i++) {
+        for (int i = 0; i < userList.list.Length; i++) {
 
             //compare names and if its the actual user write them saved list
-            if (string.Compare(m_currentUser.name, _list.list[i].name) == 0) {
+            if (string.Compare(m_currentUser.name, userList.list[i].name) == 0) {
                 Debug.Log("to Disk");
-                _list.list[i] = m_currentUser;
+                userList.list[i] = m_currentUser;
             }
         }
-        string _string = JsonUtility.ToJson(_list);
         //Save List back to PlayerPrefs
-        PlayerPrefs.SetString("AllUsers", _string);
+        PlayerPrefs.SetString("AllUsers", JsonUtility.ToJson(userList));
         //save to disk
         PlayerPrefs.Save();
     }
@@ -219,7 +216,7 @@ public class GameManager : MonoBehaviour {
         // Set before subscribing, so the handler does not fire for the initial value; the switch
         // below does the first setup.
         featureLevel = fLvl;
-        OnVariableChange += new OnVariableChangeDelegate(VariableChangeHandler);
+        OnVariableChange += VariableChangeHandler;
 
         switch (m_featureLevel) {
             case FeatureLevel.SmartphoneOnly:

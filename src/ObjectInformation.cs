@@ -36,7 +36,7 @@ public class ObjectInformation : MonoBehaviour
         // RectTransform.SetPositionAndRotation; other objects keep a local position.
         if (gameObject.GetComponent<RectTransform>() != null)
         {
-            position = new Vector3(gameObject.GetComponent<RectTransform>().position.x, gameObject.GetComponent<RectTransform>().position.y, gameObject.GetComponent<RectTransform>().position.z);
+            position = gameObject.GetComponent<RectTransform>().position;
         }
         else
         {
@@ -50,12 +50,12 @@ public class ObjectInformation : MonoBehaviour
 
         srot = transform.localRotation;
 
-        restoreSrot = new Quaternion(srot.x, srot.y, srot.z, srot.w);
+        restoreSrot = srot;
 
-        scaleTarget = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
-        restoreScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
+        scaleTarget = transform.localScale;
+        restoreScale = transform.localScale;
 
-        restorePosition = new Vector3(position.x, position.y, position.z);
+        restorePosition = position;
     }
 
     public bool isDisected()
@@ -147,7 +147,7 @@ public class ObjectInformation : MonoBehaviour
     }
     public void restoreStandardPosition()
     {
-        position = new Vector3(restorePosition.x, restorePosition.y, restorePosition.z);
+        position = restorePosition;
     }
 
     public void changeStandardScale(Vector3 newScale)

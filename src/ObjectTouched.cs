@@ -249,7 +249,7 @@ public class ObjectTouched : MonoBehaviour
     {
         Debug.Log("Maustaste gedrückt");
         // Uses the first touch position when a touch is present, otherwise the mouse position.
-        GameObject touch = checkForObjectHit(Input.touchCount > 0 ? true : false);
+        GameObject touch = checkForObjectHit(Input.touchCount > 0);
 
         if (touch != null && organInfoUI.activeSelf == false)
         {
@@ -282,7 +282,7 @@ public class ObjectTouched : MonoBehaviour
 
                 if(GameManager.featureLevel == FeatureLevel.PaperAR)
                 {
-                    pos = new Vector3(touchedObjectRepositioning.x, touchedObjectRepositioning.y, touchedObjectRepositioning.z);
+                    pos = touchedObjectRepositioning;
                 }
                 else
                 {
@@ -458,9 +458,9 @@ public class ObjectTouched : MonoBehaviour
                 // Reparenting happens here, while the position is only applied in a later Update
                 // of ObjectInformation.
                 go.transform.parent = go.GetComponent<ObjectInformation>().getStandardParent().transform;
-                Debug.Log( go.gameObject.GetComponent<ObjectInformation>().getStandardScale());
-                Debug.Log( go.gameObject.GetComponent<ObjectInformation>().getSrot());
-               Debug.Log(  go.gameObject.GetComponent<ObjectInformation>().getStandardPosition());
+                Debug.Log( go.GetComponent<ObjectInformation>().getStandardScale());
+                Debug.Log( go.GetComponent<ObjectInformation>().getSrot());
+               Debug.Log(  go.GetComponent<ObjectInformation>().getStandardPosition());
                 go.GetComponent<ObjectInformation>().reset();
             }
         }

@@ -29,12 +29,10 @@ public class TargetPositions : MonoBehaviour
                 // (1 * x, 1 * y) from this transform.
                 int a = i < 4 ? i : i - 4;
                 int b = i > 3 ? 1 : 0;
-                Vector3 v = Vector3.zero;
-                v = v + new Vector3(a * generationParameters.x, b * generationParameters.y);
                 // Only slots left at (0,0) are generated, so manually set slots win; like them, the
                 // generated value is an offset, and findObjectPosition adds this transform's position.
                 if (positions[i].x == 0 && positions[i].y == 0)
-                    positions[i] = new Vector2Int((int)v.x, (int)v.y);
+                    positions[i] = new Vector2Int(a * generationParameters.x, b * generationParameters.y);
             }
         }
     }

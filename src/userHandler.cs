@@ -31,7 +31,7 @@ public class userHandler : MonoBehaviour
         // get text from Input Field (there should be only one on the registration page)
         InputField inputField = gameController.registrationPage.GetComponentInChildren<InputField>();
         Debug.Log("Found:" + inputField);
-        userName = inputField.GetComponent<InputField>().text;
+        userName = inputField.text;
         Debug.Log("UserName: " + userName);
 
         string s_us = PlayerPrefs.GetString("AllUsers");
@@ -123,7 +123,7 @@ public class userHandler : MonoBehaviour
         // below hides that field and holds the current name.
         bool possibleNameChange = checkProfileNamePossible();
         string userName = GameManager.currentUser.name;
-        string newUserName = changeName.GetComponentInChildren<InputField>().GetComponent<InputField>().text;
+        string newUserName = changeName.GetComponentInChildren<InputField>().text;
         //Find the correct user to change (currentuser)
         UserList oldUsers = JsonUtility.FromJson<UserList>(PlayerPrefs.GetString("AllUsers"));
 
@@ -167,7 +167,7 @@ public class userHandler : MonoBehaviour
         // get text from Input Field (there should be only one on the registration page)
         InputField inputField = changeName.GetComponentInChildren<InputField>();
         Debug.Log("Found:" + inputField);
-        userName = inputField.GetComponent<InputField>().text;
+        userName = inputField.text;
         Debug.Log("UserName: " + userName);
 
         string s_us = PlayerPrefs.GetString("AllUsers");
