@@ -166,15 +166,15 @@ public class Achievement_Handler : MonoBehaviour
     }
 
     /// <summary>
-    /// i is a delay in whole seconds, and 0 skips the wait. The bonus's image and text, the sound,
+    /// delay is in whole seconds, and 0 skips the wait. The bonus's image and text, the sound,
     /// popup and 50 points come only after the wait, so the popup shows the achievement just earned
     /// until then, and deactivating this object first stops the coroutine and drops them.
     /// </summary>
-    IEnumerator earnAchievement(int i)
+    IEnumerator earnAchievement(int delay)
     {
-        if (i != 0)
+        if (delay != 0)
         {
-            yield return new WaitForSeconds(i);
+            yield return new WaitForSeconds(delay);
         }
         achievementImage.GetComponent<Image>().sprite = lightFrogs[8];
         achievementText.GetComponent<Text>().text = aT.texts[8];

@@ -47,10 +47,10 @@ public class ExaminerUI_Control : MonoBehaviour
         // Nothing stored yet (GameController's Start may not have run) reads as no users.
         if (userList == null)
             userList = new UserList();
-        UserList temp = InsertionSort(userList);
+        UserList sortedList = InsertionSort(userList);
         Debug.Log("UserList sorted");
         int rank = 1;
-        foreach(User user in temp.list)
+        foreach(User user in sortedList.list)
         {
             GameObject button = Instantiate(buttonTemplate);
             button.SetActive(true);

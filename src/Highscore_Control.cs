@@ -46,10 +46,10 @@ public class Highscore_Control : MonoBehaviour
         UserList userList = JsonUtility.FromJson<UserList>(userListJson);
         if (userList == null)
             userList = new UserList();
-        UserList temp = InsertionSort(userList);
+        UserList sortedList = InsertionSort(userList);
         Debug.Log("UserList sorted");
         int rank = 1;
-        foreach (User user in temp.list)
+        foreach (User user in sortedList.list)
         {
             GameObject button = Instantiate(buttonTemplate);
             button.SetActive(true);

@@ -10,8 +10,8 @@ public class ObjectInformation : MonoBehaviour
     private GameObject parent;
     private GameObject restoreParent;
 
-    private Quaternion srot;
-    private Quaternion restoreSrot;
+    private Quaternion standardRotation;
+    private Quaternion restoreRotation;
 
     private Vector3 position;
     private Vector3 restorePosition;
@@ -48,9 +48,9 @@ public class ObjectInformation : MonoBehaviour
         parent = transform.parent.gameObject;
         restoreParent = transform.parent.gameObject;
 
-        srot = transform.localRotation;
+        standardRotation = transform.localRotation;
 
-        restoreSrot = srot;
+        restoreRotation = standardRotation;
 
         scaleTarget = transform.localScale;
         restoreScale = transform.localScale;
@@ -118,9 +118,9 @@ public class ObjectInformation : MonoBehaviour
     }
 
     //Rotation
-    public Quaternion getSrot()
+    public Quaternion getStandardRotation()
     {
-        return srot;
+        return standardRotation;
     }
 
 
@@ -160,14 +160,14 @@ public class ObjectInformation : MonoBehaviour
         scaleTarget = restoreScale;
     }
 
-    public void changeStandardRotation(Quaternion newSrot)
+    public void changeStandardRotation(Quaternion newRotation)
     {
-        srot = newSrot;
+        standardRotation = newRotation;
     }
 
     public void restoreStandardRotation()
     {
-        srot = restoreSrot;
+        standardRotation = restoreRotation;
     }
 
     public Vector3 getStandardScale()
@@ -246,7 +246,7 @@ public class ObjectInformation : MonoBehaviour
                 }
 
                 Debug.Log("Executing");
-                transform.localRotation = srot;
+                transform.localRotation = standardRotation;
                 transform.localScale = scaleTarget;
 
                 hasToBeReset = false;
@@ -264,7 +264,7 @@ public class ObjectInformation : MonoBehaviour
                     transform.localPosition = position;
                 }
 
-                transform.localRotation = srot;
+                transform.localRotation = standardRotation;
                 transform.localScale = scaleTarget;
 
 

@@ -384,10 +384,10 @@ public class ObjectTouched : MonoBehaviour
                 if (dbc.getStatus() == ViewStatus.DisectionBoardView && selectedObject.GetComponent<ObjectInformation>().isDisected() == false)
                 {
                     Transform tp = dbc.disectionTable.transform.GetChild(0);
-                    Vector3 oppSpot = tp.GetComponent<TargetPositions>().findObjectPosition(selectedObject);
+                    Vector3 boardSpot = tp.GetComponent<TargetPositions>().findObjectPosition(selectedObject);
                     if (GameManager.featureLevel == FeatureLevel.SmartphoneOnly)
                     {
-                        selectedObject.GetComponent<ObjectInformation>().changeStandardValues(tp.gameObject, oppSpot);
+                        selectedObject.GetComponent<ObjectInformation>().changeStandardValues(tp.gameObject, boardSpot);
 
                     }
                     else
@@ -395,7 +395,7 @@ public class ObjectTouched : MonoBehaviour
                         Quaternion rotStand = Quaternion.Euler(-90, 0, 0);
 
 
-                        selectedObject.GetComponent<ObjectInformation>().changeStandardValues(tp.gameObject, oppSpot, rotStand, selectedObject.GetComponent<ObjectInformation>().getStandardScale() * 400);
+                        selectedObject.GetComponent<ObjectInformation>().changeStandardValues(tp.gameObject, boardSpot, rotStand, selectedObject.GetComponent<ObjectInformation>().getStandardScale() * 400);
                     }
 
                 }
@@ -459,7 +459,7 @@ public class ObjectTouched : MonoBehaviour
                 // of ObjectInformation.
                 go.transform.parent = go.GetComponent<ObjectInformation>().getStandardParent().transform;
                 Debug.Log( go.GetComponent<ObjectInformation>().getStandardScale());
-                Debug.Log( go.GetComponent<ObjectInformation>().getSrot());
+                Debug.Log( go.GetComponent<ObjectInformation>().getStandardRotation());
                Debug.Log(  go.GetComponent<ObjectInformation>().getStandardPosition());
                 go.GetComponent<ObjectInformation>().reset();
             }

@@ -61,7 +61,7 @@ public class QuizManager : MonoBehaviour
     /// Second, unshuffled copy of the question file; its length sizes the debriefing and
     /// per-question error arrays because the shuffled list grows when wrong answers are appended.
     /// </summary>
-    QuestionList ql;
+    QuestionList unshuffledQuestions;
     quizTexts quizText;
 
     public GameObject text_feedback;
@@ -83,7 +83,7 @@ public class QuizManager : MonoBehaviour
             questions = JsonUtility.FromJson<QuestionList>(this.questionSourceFile.text);
             // Parsed again rather than copied from questions, so the shuffle and later appends
             // never change this list.
-            ql= JsonUtility.FromJson<QuestionList>(this.questionSourceFile.text);
+            unshuffledQuestions= JsonUtility.FromJson<QuestionList>(this.questionSourceFile.text);
             quizText = JsonUtility.FromJson<quizTexts>(this.quizTextSoureFile.text);
             randomizeQuestionList();
             Debug.Log("ENABLED QUIZ");
@@ -160,14 +160,14 @@ public class QuizManager : MonoBehaviour
         Question q = questions.list[currentQuestionStep];
         // Questions are matched by title, not by number, so two questions with the same title
         // count as one.
-        Question tmp = Array.Find(GameManager.currentUser.solvedQuestions.list, p => p.questionTitle.Equals(q.questionTitle));
-        Debug.Log("Frage wurde schon gelöst? " + (tmp != null));
+        Question solvedBefore = Array.Find(GameManager.currentUser.solvedQuestions.list, p => p.questionTitle.Equals(q.questionTitle));
+        Debug.Log("Frage wurde schon gelöst? " + (solvedBefore != null));
         // Already-solved questions are skipped by recursing to the next index; each step adds one
         // stack frame, so depth grows with the number of consecutive solved questions.
         if (q.questionTitle.Equals(currentQuestion.questionTitle)) {
             changeQuestion(currentQuestionStep + 1, "RecursiveA");
             Debug.Log("SkippingA");
-        } else if(tmp != null) { 
+        } else if(solvedBefore != null) { 
             changeQuestion(currentQuestionStep + 1, "RecursiveB");
             Debug.Log("SkippingB");
         } else {
@@ -341,7 +341,7 @@ public class QuizManager : MonoBehaviour
     public void generatePostQuizFeedback() {
         // Indexed by questionNum, so every questionNum in the log must be smaller than the number
         // of questions in the file.
-        wrongAnswersPerQuestion = new int[ql.list.Length];
+        wrongAnswersPerQuestion = new int[unshuffledQuestions.list.Length];
         int totalErrors = 0;
         string[,] quizSummary;
 
@@ -365,10 +365,10 @@ public class QuizManager : MonoBehaviour
                                                                                     // ################################
                                                                                     // -- Generiere Prompt
         Debug.Log("question list length" + questions.list.Length);
-        quizSummary = new string[ql.list.Length,3];
+        quizSummary = new string[unshuffledQuestions.list.Length,3];
         // Rows are read from solvedQuestions by position, so this assumes the user has at least as
         // many solved entries as there are questions.
-        for (int i = 0; i < ql.list.Length; i++) {
+        for (int i = 0; i < unshuffledQuestions.list.Length; i++) {
             GameObject tempQuizEntry = Instantiate(buttonDebriefing);
             tempQuizEntry.tag = "DestroyOnRefresh";
             tempQuizEntry.transform.SetParent(buttonDebriefing.transform.parent, false);

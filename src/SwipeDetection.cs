@@ -37,7 +37,7 @@ public class SwipeDetection : MonoBehaviour
     private bool active = false;
 
     private bool blockSwipe = false;
-    private bool blockSwipe2 = false;
+    private bool touchLifted = false;
     public Text testText;
 
     public ViewStatus getCurrentView() {
@@ -207,15 +207,15 @@ public class SwipeDetection : MonoBehaviour
             // A lifted touch blocks further swipes until a new touch begins, so one touch gives at
             // most one swipe.
             if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled) {
-                blockSwipe2 = true;
+                touchLifted = true;
             }
 
             if (Input.GetTouch(0).phase == TouchPhase.Began) {
                 lastPosition = Input.GetTouch(0).position;
-                blockSwipe2 = false;
+                touchLifted = false;
             }
             if ((Input.GetTouch(0).position - lastPosition).magnitude > touchSensitivity) {   
-                if (Input.GetTouch(0).phase == TouchPhase.Moved && !blockSwipe2 && currentView != ViewStatus.Changing ) {
+                if (Input.GetTouch(0).phase == TouchPhase.Moved && !touchLifted && currentView != ViewStatus.Changing ) {
                     if (Swipe != null) {
                         Vector2 deltaSwipe = Input.GetTouch(0).position - lastPosition;
 

@@ -27,17 +27,17 @@ public class TargetPositions : MonoBehaviour
             {
                 // Slots form two rows of four: index 5 gives column 1, row 1, so it is offset by
                 // (1 * x, 1 * y) from this transform.
-                int a = i < 4 ? i : i - 4;
-                int b = i > 3 ? 1 : 0;
+                int column = i < 4 ? i : i - 4;
+                int row = i > 3 ? 1 : 0;
                 // Only slots left at (0,0) are generated, so manually set slots win; like them, the
                 // generated value is an offset, and findObjectPosition adds this transform's position.
                 if (positions[i].x == 0 && positions[i].y == 0)
-                    positions[i] = new Vector2Int(a * generationParameters.x, b * generationParameters.y);
+                    positions[i] = new Vector2Int(column * generationParameters.x, row * generationParameters.y);
             }
         }
     }
 
-    private Vector3Int get()
+    private Vector3Int getFreePosition()
     {
         Vector3Int v = new Vector3Int();
         for (int i = 0; i < objects.Length; i++)
@@ -58,7 +58,7 @@ public class TargetPositions : MonoBehaviour
 
     public Vector3 findObjectPosition(GameObject go)
     {
-        Vector3Int v = get();
+        Vector3Int v = getFreePosition();
         // When every slot is taken v.z is -1 and this index throws.
         objects[v.z] = go;
         Debug.Log(objects[v.z].name);

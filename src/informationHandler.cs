@@ -91,37 +91,37 @@ public class informationHandler : MonoBehaviour
     {
         // Matching uses the GameObject name, not its Unity tag. A name not listed below leaves the
         // previous texts in place but still reaches the scroll reset.
-        string tag = go.name;
+        string organName = go.name;
 
         // Each organ maps to a fixed index in the info file: 0 Herz, 1 Leber, 2 Lunge, 3 Magen, 4
         // Darm, 5 Gallenblase, 6 Niere, 7 Harnblase. Reordering the JSON arrays means changing
         // these indices.
-        if (tag.Equals("Lunge"))
+        if (organName.Equals("Lunge"))
         {
             tutHandler.setOrganCheckedTrue("Lunge");
             text_organName.GetComponent<Text>().text = infoTxt.organName[2];
             text_organDescription.GetComponent<Text>().text = infoTxt.organDescription[2];
         }
-        else if (tag.Equals("Herz"))
+        else if (organName.Equals("Herz"))
         {
             tutHandler.setOrganCheckedTrue("Herz");
             text_organName.GetComponent<Text>().text = infoTxt.organName[0];
             text_organDescription.GetComponent<Text>().text = infoTxt.organDescription[0];
 
         }
-        else if (tag.Equals("Gallenblase"))
+        else if (organName.Equals("Gallenblase"))
         {
             tutHandler.setOrganCheckedTrue("Gallenblase");
             text_organName.GetComponent<Text>().text = infoTxt.organName[5];
             text_organDescription.GetComponent<Text>().text = infoTxt.organDescription[5];
         }
-        else if (tag.Equals("Darm"))
+        else if (organName.Equals("Darm"))
         {
             tutHandler.setOrganCheckedTrue("Darm");
             text_organName.GetComponent<Text>().text = infoTxt.organName[4];
             text_organDescription.GetComponent<Text>().text = infoTxt.organDescription[4];
         }
-        else if (tag.Equals("Leber"))
+        else if (organName.Equals("Leber"))
         {
             Debug.Log("HAAAAALLOOO");
             tutHandler.setOrganCheckedTrue("Leber");
@@ -129,19 +129,19 @@ public class informationHandler : MonoBehaviour
             text_organName.GetComponent<Text>().text = infoTxt.organName[1];
             text_organDescription.GetComponent<Text>().text = infoTxt.organDescription[1];
         }
-        else if (tag.Equals("Magen"))
+        else if (organName.Equals("Magen"))
         {
             tutHandler.setOrganCheckedTrue("Magen");
             text_organName.GetComponent<Text>().text = infoTxt.organName[3];
             text_organDescription.GetComponent<Text>().text = infoTxt.organDescription[3];
         }
-        else if (tag.Equals("Niere"))
+        else if (organName.Equals("Niere"))
         {
             tutHandler.setOrganCheckedTrue("Niere");
             text_organName.GetComponent<Text>().text = infoTxt.organName[6];
             text_organDescription.GetComponent<Text>().text = infoTxt.organDescription[6];
         }
-        else if (tag.Equals("Harnblase"))
+        else if (organName.Equals("Harnblase"))
         {
             tutHandler.setOrganCheckedTrue("Harnblase");
             text_organName.GetComponent<Text>().text = infoTxt.organName[7];

@@ -34,11 +34,11 @@ public class userHandler : MonoBehaviour
         userName = inputField.text;
         Debug.Log("UserName: " + userName);
 
-        string s_us = PlayerPrefs.GetString("AllUsers");
-        Debug.Log("fromJson: " + s_us);
+        string userListJson = PlayerPrefs.GetString("AllUsers");
+        Debug.Log("fromJson: " + userListJson);
 
         //Load all users from JSON (done automatically via JsonUtility), data saved with a trailing "}" is not JSON valid and will break our code
-        UserList oldUsers = JsonUtility.FromJson<UserList>(s_us);
+        UserList oldUsers = JsonUtility.FromJson<UserList>(userListJson);
 
         // A null result is treated as no saved users yet.
         if (oldUsers == null)
@@ -170,11 +170,11 @@ public class userHandler : MonoBehaviour
         userName = inputField.text;
         Debug.Log("UserName: " + userName);
 
-        string s_us = PlayerPrefs.GetString("AllUsers");
-        Debug.Log("fromJson: " + s_us);
+        string userListJson = PlayerPrefs.GetString("AllUsers");
+        Debug.Log("fromJson: " + userListJson);
 
         //Load all users from JSON (done automatically via JsonUtility), data saved with a trailing "}" is not JSON valid and will break our code
-        UserList oldUsers = JsonUtility.FromJson<UserList>(s_us);
+        UserList oldUsers = JsonUtility.FromJson<UserList>(userListJson);
 
         // check if name already exists 
         if (oldUsers.list.Length != 0)
